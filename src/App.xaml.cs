@@ -1,4 +1,5 @@
 using SalonPortal.Pages;
+using SalonPortal.Styles;
 using Xamarin.Auth;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -25,6 +26,8 @@ namespace SalonPortal
             // controls created by the page already find the licence.
             Syncfusion.Licensing.SyncfusionLicenseProvider.RegisterLicense("YOUR-SYNCFUSION-LICENSE-KEY");
             InitializeComponent();
+            AppTheme = RequestedTheme == OSAppTheme.Dark ? Theme.Dark : Theme.Light;
+            Resources.MergedDictionaries.Add(AppTheme == Theme.Dark ? (ResourceDictionary)new DarkTheme() : new LightTheme());
             MainPage = new NavigationPage(new MainPage()) {BarTextColor = Color.Gainsboro, BarBackgroundColor = Color.Black};
         }
 

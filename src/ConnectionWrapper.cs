@@ -59,6 +59,9 @@ namespace SalonPortal
             url = url.Replace("[token]", Token);
             url = url.Replace("+", "%2b"); // this fixes an issue with urls that contain a plus symbol, as these get
                                            // translated to spaces by the call to HttpClient/SetRequestUri.
+            string server = Environment.GetEnvironmentVariable("SALONPORTAL_SERVER");
+            if (!string.IsNullOrEmpty(server))
+                url = new Uri(new Uri(server), new Uri(url).PathAndQuery).AbsoluteUri;
 
             HttpResponseMessage response = null;
             bool shownConnectionError = false;

@@ -1,4 +1,5 @@
 using Rg.Plugins.Popup.Pages;
+using SalonPortal.Pages;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,0 +1,6 @@
+using Xamarin.Forms;
+
+namespace SalonPortal.Components {
+    public class CustomTableView : TableView {
+    }
+}
