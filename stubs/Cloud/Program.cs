@@ -226,6 +226,7 @@ class Appointment
     public string Remark { get; set; }
     public bool IsFromWebsite { get; set; }
     public DateTime Date { get; set; }
+    public DateTime DateCreation { get; set; } = DateTime.Today;
     public List<AppointmentTreatment> AppointmentTreatments { get; set; }
 }
 
