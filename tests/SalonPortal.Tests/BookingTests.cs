@@ -20,6 +20,13 @@ namespace SalonPortal.Tests
             return await Salon.Top<AppointmentPage>();
         }
 
+        private static async Task<T> OpenSearch<T>(string entry) where T : Page
+        {
+            AppointmentPage page = await TapFreeSlot(await LoginTests.LoggedIn(), DateTime.Today.AddHours(17));
+            await Focus(page, entry);
+            return await Salon.Top<T>();
+        }
+
         private static Task Focus(Page page, string entry) => Salon.On(() => page.FindByName<CustomEntry>(entry).Focus());
 
         private static Task Click(Page page) => Salon.On(() => Salon.Click(page.FindByName<Button>("buttonCreate")));
@@ -144,10 +151,7 @@ namespace SalonPortal.Tests
         [Fact]
         public async Task CustomerSearchFindsByPartOfTheName()
         {
-            MainPage main = await LoginTests.LoggedIn();
-            AppointmentPage page = await TapFreeSlot(main, DateTime.Today.AddHours(17));
-            await Focus(page, "entryCustomer");
-            var search = await Salon.Top<CustomerSearchPage>();
+            var search = await OpenSearch<CustomerSearchPage>("entryCustomer");
             var bar = search.FindByName<SearchBar>("searchCustomer");
 
             await Salon.On(() => bar.Text = "VAN");
@@ -166,10 +170,7 @@ namespace SalonPortal.Tests
         [Fact]
         public async Task TreatmentSearchFiltersAndKeepsTheWholeListWithoutAMatch()
         {
-            MainPage main = await LoginTests.LoggedIn();
-            AppointmentPage page = await TapFreeSlot(main, DateTime.Today.AddHours(17));
-            await Focus(page, "entryTreatment1");
-            var search = await Salon.Top<TreatmentSearchPage>();
+            var search = await OpenSearch<TreatmentSearchPage>("entryTreatment1");
             var list = await Results(search);
             var bar = search.FindByName<SearchBar>("searchTreatment");
 
