@@ -98,7 +98,7 @@ namespace SalonPortal
       // Load passes a null EventArgs so this branch resets the treatment rows without adding
       // anything; a null selection (search closed without a pick) resets them the same way.
       if (_treatmentSearchPage.TreatmentSelected == null || e == null) {
-        entryTreatment1.Text = null;
+        entryTreatment1.Text = entryTreatment2.Text = entryTreatment3.Text = entryTreatment4.Text = null;
         entryTreatment2.IsVisible = false;
         entryTreatment3.IsVisible = false;
         entryTreatment4.IsVisible = false;

@@ -90,6 +90,11 @@ namespace SalonPortal.Tests
             DateTime today = DateTime.Today;
             Assert.Equal(new[] { (today.AddHours(15), today.AddHours(15.75), "Knippen dames"), (today.AddHours(15.75), today.AddHours(16), "Föhnen") },
                 booked.Select(t => (t.StartTime, t.EndTime, t.Subject)));
+
+            // The agenda reuses the booking page: a second booking starts with empty treatment rows.
+            page = await TapFreeSlot(main, today.AddHours(17));
+            await PickTreatment(page, "entryTreatment1", "Knippen heren");
+            Assert.Null(page.FindByName<CustomEntry>("entryTreatment2").Text);
         }
 
         [Fact]
