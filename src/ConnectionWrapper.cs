@@ -174,14 +174,17 @@ namespace SalonPortal
 
         public static async Task<string> PostData(Page page, string url, string content = null, SuppressError suppressError = SuppressError.None)
         {
-            // Passes isPost as false, so when content is null this overload sends a GET; with
-            // content it posts JSON.
-            return await MakeRequest(page, url, false, content, suppressError, true);
+            // Posts JSON when content is given, and an empty POST without it.
+            return await MakeRequest(page, url, true, content, suppressError, true);
         }
 
         public static async Task<bool> PostData(Page page, string url, string content, bool fetchResult, SuppressError suppressError = SuppressError.None)
         {
             var response = await MakeRequest(page, url, true, content, suppressError, fetchResult);
+
+            // Without fetchResult a 200 comes back as "OK", with no body to read.
+            if (!fetchResult && response == "OK")
+                return true;
 
             Result result;
             try

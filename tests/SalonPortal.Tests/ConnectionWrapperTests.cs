@@ -44,5 +44,16 @@ namespace SalonPortal.Tests
             Assert.False(await await Salon.On(() => ConnectionWrapper.PostData(page, Url + "appointment/[token]/CreateAppointment?treatments=", null, true)));
             Assert.False(Salon.Alerted("", since));
         }
+
+        [Fact]
+        public async Task PostDataPostsWithoutContentAndTakesAPlain200AsSuccessWhenNoResultIsAsked()
+        {
+            await Salon.Start();
+            ConnectionWrapper.Token = Salon.Serial;
+            var page = await Salon.On(() => new ContentPage { IsPlatformEnabled = true });
+
+            Assert.Contains("\"IsError\":true", await await Salon.On(() => ConnectionWrapper.PostData(page, Url + "appointment/[token]/CreateAppointment?treatments=")));
+            Assert.True(await await Salon.On(() => ConnectionWrapper.PostData(page, Url + "employee/[token]/Login", "{\"Username\":\"ANNA\",\"Password\":\"Knip2026!\"}", false)));
+        }
     }
 }
