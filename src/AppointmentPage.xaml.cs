@@ -96,8 +96,9 @@ namespace SalonPortal
     //Page with the treatment search is closed.
     private void TreatmentSearchPage_Disappearing(object sender, EventArgs e) {
       // Load passes a null EventArgs so this branch resets the treatment rows without adding
-      // anything; a null selection (search closed without a pick) resets them the same way.
+      // anything; a null selection (search closed without a pick) resets them and the picks.
       if (_treatmentSearchPage.TreatmentSelected == null || e == null) {
+        _data.Clear(); _treatments.Clear();
         entryTreatment1.Text = entryTreatment2.Text = entryTreatment3.Text = entryTreatment4.Text = null;
         entryTreatment2.IsVisible = false;
         entryTreatment3.IsVisible = false;
@@ -109,8 +110,7 @@ namespace SalonPortal
         _data.Add(_treatmentSearchPage.TreatmentSelected.Description);
         _treatments.Add(_treatmentSearchPage.TreatmentSelected);
         // Each pick reveals the next empty treatment row, so at most four are shown; the default
-        // branch only runs from a fifth pick onward and clears the rows, while _treatments keeps
-        // every pick.
+        // branch runs on a fifth pick and clears the rows and the picks.
         switch (_treatments.Count) {
           case 1:
             entryTreatment1.Text = _treatmentSearchPage.TreatmentSelected.Description;
@@ -133,7 +133,8 @@ namespace SalonPortal
             entryTreatment4.Text = _treatmentSearchPage.TreatmentSelected.Description;
             break;
           default:
-            entryTreatment1.Text = null;
+            _data.Clear(); _treatments.Clear();
+            entryTreatment1.Text = entryTreatment2.Text = entryTreatment3.Text = entryTreatment4.Text = null;
             entryTreatment2.IsVisible = false;
             entryTreatment3.IsVisible = false;
             entryTreatment4.IsVisible = false;
@@ -232,15 +233,16 @@ namespace SalonPortal
         parameters += "&isPreferred=true";
 
       // A registered customer is sent by id only; a walk-in is sent with name, gender, phone and
-      // e-mail instead.
+      // e-mail instead, escaped so symbols stay inside their query values.
       if (!switchPassby.IsToggled) {
         parameters = parameters + $"&idCustomer={_idCustomer}";
       } else
-        parameters = parameters + $"&customerName={entryPassbyName.Text}&indicatorGender={_passbyIndicatorGender}&telephone={entryPassbyTelephone.Text}&email={entryPassbyEmail.Text}";
+        parameters = parameters + $"&customerName={Uri.EscapeDataString(entryPassbyName.Text)}&indicatorGender={_passbyIndicatorGender}&telephone={Uri.EscapeDataString(entryPassbyTelephone.Text)}&email={Uri.EscapeDataString(entryPassbyEmail.Text ?? "")}";
 
       parameters = parameters + $"&idEmployee={_employeeSelected.Id}";
-      // The remark always starts with a fixed prefix line, followed by what staff typed.
-      parameters = parameters + $"&remark=Via Mijn Belvibex{Environment.NewLine}" + entryRemark.Text;
+      // The remark always starts with a fixed prefix line, followed by what staff typed; escaped
+      // as one query value.
+      parameters = parameters + "&remark=" + Uri.EscapeDataString($"Via Mijn Belvibex{Environment.NewLine}" + entryRemark.Text);
       parameters = parameters + "&verifyAvailability=false";
 
       string url = _urlCreateAppointment + parameters;

@@ -44,6 +44,9 @@ namespace SalonPortal
             // Escaped so spaces and symbols in a name stay inside the query value.
             String response = await ConnectionWrapper.GetData(this, String.Format(_urlSearchCustomers, Uri.EscapeDataString(e.NewTextValue)), ConnectionWrapper.SuppressError.All);
 
+            // An answer to an earlier text, which came back after the text changed, is dropped.
+            if (searchCustomer.Text != e.NewTextValue) return;
+
             try
             {
                 _customers = JsonConvert.DeserializeObject<List<Customer>>(response);

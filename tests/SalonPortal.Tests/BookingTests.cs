@@ -74,6 +74,13 @@ namespace SalonPortal.Tests
             await PickCustomer(page, "dijk");
             Assert.Equal("Jan van Dijk", page.FindByName<CustomEntry>("entryCustomer").Text);
 
+            // Closing the treatment search without a pick starts the treatments over.
+            await PickTreatment(page, "entryTreatment1", "Knippen heren");
+            await Focus(page, "entryTreatment2");
+            var treatmentSearch = await Salon.Top<TreatmentSearchPage>();
+            await Salon.On(() => treatmentSearch.Navigation.PopAsync());
+            await Salon.Top<AppointmentPage>();
+
             var resized = false;
             page.FindByName<CustomEntry>("entryTreatment3").ForceUpdateSizeRequested += (sender, e) => resized = true;
             await PickTreatment(page, "entryTreatment1", "Knippen dames");
@@ -106,18 +113,23 @@ namespace SalonPortal.Tests
             await Salon.On(() =>
             {
                 page.FindByName<Switch>("switchPassby").IsToggled = true;
-                page.FindByName<CustomEntry>("entryPassbyName").Text = "Lisa de Boer";
+                page.FindByName<CustomEntry>("entryPassbyName").Text = "Lisa & Bram de Boer";
                 page.FindByName<CustomEntry>("entryPassbyTelephone").Text = "0611111111";
+                page.FindByName<Editor>("entryRemark").Text = "Graag kort & strak";
                 ((IButtonController)page.FindByName<Button>("buttonPassbyMale")).SendPressed();
             });
+            // A fifth pick starts the treatments over.
+            foreach (var (entry, description) in new[] { ("1", "Knippen dames"), ("2", "Föhnen"), ("3", "Permanent"), ("4", "Kleuren"), ("4", "Föhnen") })
+                await PickTreatment(page, "entryTreatment" + entry, description);
             await PickTreatment(page, "entryTreatment1", "Knippen heren");
             int since = Salon.Phone.Lines.Count;
             await Click(page);
             await Salon.Until(() => Salon.Alerted("Afspraak gemaakt.", since));
 
-            var booked = (await Booked(main, "Lisa de Boer")).Single();
+            var booked = (await Booked(main, "Lisa & Bram de Boer")).Single();
             Assert.Equal((DateTime.Today.AddHours(11), DateTime.Today.AddHours(11.5), "Knippen heren", 'M'),
                 (booked.StartTime, booked.EndTime, booked.Subject, booked.IndicatorGender));
+            Assert.EndsWith(Environment.NewLine + "Graag kort & strak", booked.Remark);
         }
 
         [Fact]
@@ -164,6 +176,11 @@ namespace SalonPortal.Tests
             Assert.Contains("Dijk, Jan van ", await Salon.On(() => Headless.Phone.Texts(list).ToList()));
             await Salon.On(() => bar.Text = "jansen");
             await Salon.Until(() => list.ItemsSource?.Cast<Customer>().Single().SearchName == "Jansen, J. ");
+
+            // The answer to a text typed before does not replace the current search.
+            await Salon.On(() => { bar.Text = "dijk"; bar.Text = ""; });
+            await Task.Delay(500);
+            Assert.Null(list.ItemsSource);
 
             int since = Salon.Phone.Lines.Count;
             await Salon.On(() => bar.Text = "xyz");
