@@ -301,8 +301,7 @@ namespace SalonPortal
         [DataMember(IsRequired = true, Order = 22)]
         public DateTime Date { get { return _date.Date; } set { _date = value; } }
         /// <summary>
-        /// Keeps the full assigned value including time of day; Date strips it on read, while
-        /// DateOriginal and the SMS dates return this raw value as their fallback.
+        /// Keeps the full assigned value including time of day; Date strips it on read.
         /// </summary>
         private DateTime _date;
 
@@ -380,10 +379,8 @@ namespace SalonPortal
         {
             get
             {
-                // Falls back to the raw _date, time of day included, while a stored value is
-                // truncated to its date; it is therefore never null on read despite the nullable
-                // type.
-                if (!_dateOriginal.HasValue) { return _date; }
+                // Null when the appointment is no mutation; a stored value is truncated to its date.
+                if (!_dateOriginal.HasValue) { return null; }
                 return _dateOriginal.Value.Date;
             }
             set { _dateOriginal = value; }
@@ -402,9 +399,8 @@ namespace SalonPortal
         {
             get
             {
-                // When unset, the appointment's raw date is returned as the confirmation date, so
-                // an unsent SMS cannot be told apart from one sent on the appointment day.
-                if (!_dateSmsConfirmation.HasValue) { return _date; }
+                // When unset (no SMS sent), DateTime.MinValue is returned.
+                if (!_dateSmsConfirmation.HasValue) { return DateTime.MinValue; }
                 return _dateSmsConfirmation.Value.Date;
             }
             set { _dateSmsConfirmation = value; }
@@ -423,9 +419,8 @@ namespace SalonPortal
         {
             get
             {
-                // Same fallback as the confirmation date: unset returns the appointment's raw
-                // date.
-                if (!_dateSmsReminder.HasValue) { return _date; }
+                // Same fallback as the confirmation date: unset returns DateTime.MinValue.
+                if (!_dateSmsReminder.HasValue) { return DateTime.MinValue; }
                 return _dateSmsReminder.Value.Date;
             }
             set { _dateSmsReminder = value; }

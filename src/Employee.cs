@@ -31,10 +31,10 @@ namespace SalonPortal
 
         public object OccupationPercentage
         {
-            // Reads back as text such as "75%", while the setter expects a boxed int; assigning a
-            // string or the value read back will fail the cast.
+            // Reads back as text such as "75%", while the setter takes any boxed number, such as
+            // the 64-bit integer that JSON gives; assigning the value read back will fail.
             get { return _occupationPercentage.ToString() + "%"; }
-            set { _occupationPercentage = (int)value; }
+            set { _occupationPercentage = Convert.ToInt32(value); }
         }
 
         public Color OccupationPercentageColor

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 using SalonPortal.Pages;
 using Syncfusion.SfSchedule.XForms;
 using Xamarin.Forms;
@@ -51,6 +52,15 @@ namespace SalonPortal.Tests
 
             Assert.Equal(new[] { (0, 146, 69), (255, 221, 20), (255, 221, 20), (253, 79, 0), (253, 79, 0), (189, 30, 44) },
                 colours.Select(c => ((int)c.R, (int)c.G, (int)c.B)));
+            Assert.Equal("75%", JsonConvert.DeserializeObject<Employee>("{\"OccupationPercentage\":75}").OccupationPercentage);
+        }
+
+        [Fact]
+        public void AnAppointmentThatIsNoMutationHasNoOriginalDate()
+        {
+            var appointment = JsonConvert.DeserializeObject<Appointment>(JsonConvert.SerializeObject(new Appointment { Date = DateTime.Today.AddHours(9.5) }));
+
+            Assert.Null(appointment.DateOriginal);
         }
     }
 }
