@@ -60,8 +60,8 @@ namespace SalonPortal.Components {
             set {
                 borderlessEntry.IsVisible = value;
                 // Hiding sets the row's height and padding to zero so it takes no space; showing
-                // sets them back to 20 and 15,12.
-                layoutEntry.HeightRequest = value ? 20 : 0;
+                // sets them back to 44 (20 without the error line) and 15,12.
+                layoutEntry.HeightRequest = value ? (_isErrorVisible ? 44 : 20) : 0;
                 layoutEntry.Padding = value ? new Thickness(15, 12) : new Thickness(0);
                 OnPropertyChanged(nameof(IsVisible));
 
@@ -92,9 +92,9 @@ namespace SalonPortal.Components {
 
                 labelError.IsVisible = _isErrorVisible;
                 labelError.HeightRequest = _isErrorVisible ? 17 : 0;
-                // The row is 44 high with the error line shown and 20 without; the label itself
-                // gets 17 or 0.
-                layoutEntry.HeightRequest = _isErrorVisible ? 44 : 20;
+                // A shown row is 44 high with the error line shown and 20 without, a hidden one 0;
+                // the label itself gets 17 or 0.
+                layoutEntry.HeightRequest = !IsVisible ? 0 : _isErrorVisible ? 44 : 20;
 
                 OnPropertyChanged(nameof(IsErrorVisible));
 
