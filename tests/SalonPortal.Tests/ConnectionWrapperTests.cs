@@ -34,7 +34,7 @@ namespace SalonPortal.Tests
         }
 
         [Fact]
-        public async Task PostDataIsFalseOnAnErrorResult()
+        public async Task PostDataIsFalseOnAnErrorResultAndPostsWithoutContent()
         {
             await Salon.Start();
             ConnectionWrapper.Token = Salon.Serial;
@@ -43,15 +43,8 @@ namespace SalonPortal.Tests
 
             Assert.False(await await Salon.On(() => ConnectionWrapper.PostData(page, Url + "appointment/[token]/CreateAppointment?treatments=", null, true)));
             Assert.False(Salon.Alerted("", since));
-        }
 
-        [Fact]
-        public async Task PostDataPostsWithoutContentAndTakesAPlain200AsSuccessWhenNoResultIsAsked()
-        {
-            await Salon.Start();
-            ConnectionWrapper.Token = Salon.Serial;
-            var page = await Salon.On(() => new ContentPage { IsPlatformEnabled = true });
-
+            // Without content the text overload still posts; a plain 200 is a success when no result is asked.
             Assert.Contains("\"IsError\":true", await await Salon.On(() => ConnectionWrapper.PostData(page, Url + "appointment/[token]/CreateAppointment?treatments=")));
             Assert.True(await await Salon.On(() => ConnectionWrapper.PostData(page, Url + "employee/[token]/Login", "{\"Username\":\"ANNA\",\"Password\":\"Knip2026!\"}", false)));
         }
