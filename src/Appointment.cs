@@ -137,7 +137,7 @@ namespace SalonPortal
         /// Type: Guid, Verplicht: Nee
         /// </remarks>
         [DataMember(IsRequired = false, Order = 8)]
-        public Guid IdEmployee { get; set; } = new Guid("00000000-0000-0000-0000-000000000000");
+        public Guid IdEmployee { get; set; } = Guid.Empty;
 
         /// <summary>
         /// De voorkeursnaam van de medewerker.
@@ -156,7 +156,7 @@ namespace SalonPortal
         /// Type: Guid, Verplicht: Nee
         /// </remarks>
         [DataMember(IsRequired = false, Order = 9)]
-        public Guid IdEmployeePreferred { get; set; } = new Guid("00000000-0000-0000-0000-000000000000");
+        public Guid IdEmployeePreferred { get; set; } = Guid.Empty;
 
         /// <summary>
         /// De unieke identificatiecode van de medewerker die de afspraak bevestigt heeft.
@@ -166,7 +166,7 @@ namespace SalonPortal
         /// Type: Guid, Verplicht: Nee
         /// </remarks>
         [DataMember(IsRequired = false, Order = 10)]
-        public Guid IdEmployeeConfirmation { get; set; } = new Guid("00000000-0000-0000-0000-000000000000"); 
+        public Guid IdEmployeeConfirmation { get; set; } = Guid.Empty; 
 
         /// <summary>
         /// De unieke identificatiecode van de medewerker die de afspraak verwijderd heeft.
@@ -176,11 +176,11 @@ namespace SalonPortal
         /// Type: Guid, Verplicht: Nee
         /// </remarks>
         [DataMember(IsRequired = false, Order = 11)]
-        public Guid IdEmployeeDelete { get; set; } = new Guid("00000000-0000-0000-0000-000000000000");
+        public Guid IdEmployeeDelete { get; set; } = Guid.Empty;
 
 
         [DataMember(IsRequired = false, Order = 12)]
-        public Guid ReminderId { get; set; } = new Guid("00000000-0000-0000-0000-000000000000");
+        public Guid ReminderId { get; set; } = Guid.Empty;
 
         /// <summary>
         /// De status van de afspraak

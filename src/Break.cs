@@ -19,7 +19,7 @@ namespace SalonPortal
         /// De unieke identificatiecode van de medewerker.
         /// </summary>
         [DataMember(IsRequired = true, Order = 1)]
-        public Guid IdEmployee { get; set; } = new Guid("00000000-0000-0000-0000-000000000000");
+        public Guid IdEmployee { get; set; } = Guid.Empty;
 
         /// <summary>
         /// Stored with its time of day; Date returns only the date part, with the times held
