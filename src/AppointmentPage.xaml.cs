@@ -164,15 +164,15 @@ namespace SalonPortal
 
     private void SwitchPassby_Toggled(object sender, ToggledEventArgs e) {
       // A null ToggledEventArgs (from OnAppearing) falls back to the switch's current state.
-      bool toggeled = (e != null) ? e.Value : switchPassby.IsToggled;
+      bool toggled = (e != null) ? e.Value : switchPassby.IsToggled;
 
       // The cell height is set to 50 before -1 or 0 is assigned, so the assignment below always
       // differs from the current value.
       viewPassby.Height = 50;
-      entryCustomer.IsVisible = !toggeled;
+      entryCustomer.IsVisible = !toggled;
       // -1 lets the gender row size itself when shown; 0 collapses it when hidden.
-      viewPassby.Height = toggeled ? -1 : 0;
-      layoutPassbyGender.IsVisible = entryPassbyName.IsVisible = entryPassbyTelephone.IsVisible = entryPassbyEmail.IsVisible = toggeled;
+      viewPassby.Height = toggled ? -1 : 0;
+      layoutPassbyGender.IsVisible = entryPassbyName.IsVisible = entryPassbyTelephone.IsVisible = entryPassbyEmail.IsVisible = toggled;
     }
 
     private void EntryTreatment_Focused(object sender, FocusEventArgs e) {

@@ -73,7 +73,7 @@ namespace SalonPortal
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls |
                                                        SecurityProtocolType.Tls11 |
                                                        SecurityProtocolType.Tls12;
-                ServicePointManager.ServerCertificateValidationCallback = (a, b, d, e) => { return e == SslPolicyErrors.None; };
+                ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, sslPolicyErrors) => { return sslPolicyErrors == SslPolicyErrors.None; };
 
                 try
                 {

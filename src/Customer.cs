@@ -355,32 +355,30 @@ namespace SalonPortal
         private System.Drawing.Color GetLastVisitColor(DateTime dateLastVisit)
         {
             // Only whole days count, so any part of a day is ignored.
-            var ret = DateTime.Now - dateLastVisit;
-            int days = ret.Days;
-            // The red value drops 3 per day and is clamped to the range 0 to 255, reaching 0 after
+            int days = (DateTime.Now - dateLastVisit).Days;
+            // The green value drops 3 per day and is clamped to the range 0 to 255, reaching 0 after
             // 85 days.
-            int red = 255 - days * 3;
-            if (red < 0)
-                red = 0;
-            else if (red > 255)
-                red = 255;
-
-            // The green value rises 3 per day and is clamped to 0 to 255, e.g. 10 days give green
-            // 30 and red 225.
-            int green = days * 3;
-            if (green > 255)
-                green = 255;
-            else if (green < 0)
+            int green = 255 - days * 3;
+            if (green < 0)
                 green = 0;
+            else if (green > 255)
+                green = 255;
+
+            // The red value rises 3 per day and is clamped to 0 to 255, e.g. 10 days give red
+            // 30 and green 225.
+            int red = days * 3;
+            if (red > 255)
+                red = 255;
+            else if (red < 0)
+                red = 0;
 
             System.Drawing.Color color = System.Drawing.Color.Blue;
 
             try
             {
-                // FromArgb with three arguments is (red, green, blue), so the rising value becomes
-                // the red channel: recent visits appear green and older ones red. The arguments
-                // are already clamped, so the catch only guards the call.
-                color = System.Drawing.Color.FromArgb(green, red, 0);
+                // Recent visits appear green and older ones red. The arguments are already
+                // clamped, so the catch only guards the call.
+                color = System.Drawing.Color.FromArgb(red, green, 0);
             }
             catch
             {

@@ -23,8 +23,8 @@ namespace SalonPortal
                 catch { }
             }
             // A new client is built for each call, with the parameter as a tag on it.
-            var Client = new SentryClient(option);
-            Client.CaptureException(exception);
+            var client = new SentryClient(option);
+            client.CaptureException(exception);
         }
 
     }
