@@ -83,13 +83,7 @@ namespace SalonPortal
                     client.DefaultRequestHeaders.Authorization = Authorization;
 
                     if (content != null)
-                    {
-                        StringContent stringContent = null;
-                        if (content != null)
-                            stringContent = new StringContent(content, Encoding.UTF8, "application/json");
-
-                        response = await client.PostAsync(url, stringContent);
-                    }
+                        response = await client.PostAsync(url, new StringContent(content, Encoding.UTF8, "application/json"));
                     else if (isPost)
                         response = await client.PostAsync(url, null);
                     else

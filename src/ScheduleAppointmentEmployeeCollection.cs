@@ -29,10 +29,6 @@ namespace SalonPortal
     /// <returns>The current appointments.</returns>
     internal List<CustomAppointmentTreatment> ToCustomAppointmentTreatment()
     {
-
-      if (this == null)
-        return null;
-
       // An empty list, never null, is returned when the collection has no matching items, so
       // callers can iterate without a null check.
       var appointments = new List<CustomAppointmentTreatment>();
@@ -47,10 +43,6 @@ namespace SalonPortal
           appointments.Add(original);
         }
       }
-      else
-      {
-        return appointments;
-      }
 
       return appointments;
     }
@@ -61,10 +53,6 @@ namespace SalonPortal
     /// <returns>The current breaks.</returns>
     internal List<CustomBreak> ToCustomBreak()
     {
-
-      if (this == null)
-        return null;
-
       var appointments = new List<CustomBreak>();
 
       if (Count > 0)
@@ -76,10 +64,6 @@ namespace SalonPortal
         {
           appointments.Add(original);
         }
-      }
-      else
-      {
-        return appointments;
       }
 
       return appointments;

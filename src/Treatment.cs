@@ -152,14 +152,12 @@ namespace SalonPortal
                     return this.Minutes.ToString() + " minuten.";
                 else
                 {
-                    {
-                        // Whole hours drop the minutes part, e.g. 120 gives "2 uur.". Hours stays
-                        // under 24, so durations of a day or more lose the days.
-                        if (ts.Minutes == 0)
-                            return ts.Hours.ToString() + " uur.";
-                        else
-                            return ts.Hours.ToString() + " uur en " + ts.Minutes.ToString() + " minuten.";
-                    }
+                    // Whole hours drop the minutes part, e.g. 120 gives "2 uur.". Hours stays
+                    // under 24, so durations of a day or more lose the days.
+                    if (ts.Minutes == 0)
+                        return ts.Hours.ToString() + " uur.";
+                    else
+                        return ts.Hours.ToString() + " uur en " + ts.Minutes.ToString() + " minuten.";
                 }
             }
         }

@@ -22,7 +22,7 @@ namespace SalonPortal
 
 		public async void Start()
 		{
-			string response = await ConnectionWrapper.GetData(this, string.Format(_urlFetchTreatments), ConnectionWrapper.SuppressError.All);
+			string response = await ConnectionWrapper.GetData(this, _urlFetchTreatments, ConnectionWrapper.SuppressError.All);
 
 			try
 			{
