@@ -110,7 +110,7 @@ namespace SalonPortal
         _data.Add(_treatmentSearchPage.TreatmentSelected.Description);
         _treatments.Add(_treatmentSearchPage.TreatmentSelected);
         // Each pick reveals the next empty treatment row, so at most four are shown; the default
-        // branch runs on a fifth pick and clears the rows and the picks.
+        // branch runs on a fifth pick and clears the rows and the picks through the reset branch.
         switch (_treatments.Count) {
           case 1:
             entryTreatment1.Text = _treatmentSearchPage.TreatmentSelected.Description;
@@ -133,13 +133,7 @@ namespace SalonPortal
             entryTreatment4.Text = _treatmentSearchPage.TreatmentSelected.Description;
             break;
           default:
-            _data.Clear(); _treatments.Clear();
-            entryTreatment1.Text = entryTreatment2.Text = entryTreatment3.Text = entryTreatment4.Text = null;
-            entryTreatment2.IsVisible = false;
-            entryTreatment3.IsVisible = false;
-            entryTreatment4.IsVisible = false;
-            labelUntill.IsVisible = false;
-            labelTimeUntill.IsVisible = false;
+            TreatmentSearchPage_Disappearing(sender, null);
             break;
         }
         UpdateTime();
